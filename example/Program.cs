@@ -7,6 +7,7 @@ using UnityEngine;
 public static class Program
 {
     public static moveplayer player;
+    public static spawner spawner;
 
     static GameObject Make(string name, float x = 0, float y = 0, float z = 0, Transform parent = null)
     {
@@ -54,6 +55,14 @@ public static class Program
         player.number = 0;
         player.animno = 1;
         player.peicestospawn = 2;
+
+        spawner = Make("spawner").AddComponent<spawner>();
+        spawner.obs = Make("obstacle", 1, 2, 0);
+        spawner.prefabs = Make("block");
+        spawner.rightspawnno = 2;
+        spawner.leftspawnno = 1;
+        spawner.upspawnno = 3;
+        spawner.downspawnno = 0;
     }
 
     public static void Frames(int count)
@@ -100,6 +109,8 @@ public static class Program
         Build();
         Frames(1);
         Report("start");
+        var copies = spawner.obs.transform.Cast<Transform>().GroupBy(t => At(t.position)).Select(g => $"{g.Count()} at {g.Key}");
+        Console.WriteLine($"== obstacle holds {spawner.obs.transform.childCount} copies: {string.Join(", ", copies)}");
         Drag(6, -8, 20);
         Report("drag right and down");
         Release();

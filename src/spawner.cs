@@ -13,6 +13,7 @@ public class spawner : MonoBehaviour
     void Start()
     {
         spawnpos = 0.16f;
+        spawning();
     }
 
     // Update is called once per frame
