@@ -35,7 +35,7 @@ public class spawner : MonoBehaviour
     {
         for (int i = 0; i < rightspawnno; i++)
         {
-            Vector3 spawnpos_right = new Vector3(obs.transform.position.x + spawnpos, obs.transform.position.y, obs.transform.position.z);
+            Vector3 spawnpos_right = new Vector3(obs.transform.position.x + spawnpos * (i + 1), obs.transform.position.y, obs.transform.position.z);
 
             GameObject spawnprefabs_right = Instantiate(prefabs, spawnpos_right, Quaternion.identity);
             spawnprefabs_right.transform.SetParent(obs.transform);
@@ -46,7 +46,7 @@ public class spawner : MonoBehaviour
     {
         for (int i = 0; i < leftspawnno; i++)
         {
-            Vector3 spawnpos_left = new Vector3(obs.transform.position.x - spawnpos, obs.transform.position.y, obs.transform.position.z);
+            Vector3 spawnpos_left = new Vector3(obs.transform.position.x - spawnpos * (i + 1), obs.transform.position.y, obs.transform.position.z);
 
             GameObject spawnprefabs_left = Instantiate(prefabs, spawnpos_left, Quaternion.identity);
             spawnprefabs_left.transform.SetParent(obs.transform);
@@ -57,7 +57,7 @@ public class spawner : MonoBehaviour
     {
         for (int i = 0; i < upspawnno; i++)
         {
-            Vector3 spawnpos_up = new Vector3(obs.transform.position.x, obs.transform.position.y + spawnpos, obs.transform.position.z);
+            Vector3 spawnpos_up = new Vector3(obs.transform.position.x, obs.transform.position.y + spawnpos * (i + 1), obs.transform.position.z);
 
             GameObject spawnprefabs_up = Instantiate(prefabs, spawnpos_up, Quaternion.identity);
             spawnprefabs_up.transform.SetParent(obs.transform);
@@ -68,7 +68,7 @@ public class spawner : MonoBehaviour
     {
         for (int i = 0; i < downspawnno; i++)
         {
-            Vector3 spawnpos_down = new Vector3(obs.transform.position.x, obs.transform.position.y - spawnpos, obs.transform.position.z);
+            Vector3 spawnpos_down = new Vector3(obs.transform.position.x, obs.transform.position.y - spawnpos * (i + 1), obs.transform.position.z);
 
             GameObject spawnprefabs_down = Instantiate(prefabs, spawnpos_down, Quaternion.identity);
             spawnprefabs_down.transform.SetParent(obs.transform);

@@ -124,8 +124,9 @@ public class spawnertests
         var copies = Program.spawner.obs.transform.Cast<Transform>().Select(t => t.position).ToList();
         int At(float x, float y) => copies.Count(c => Vector3.Distance(c, new Vector3(x, y, 0)) < 1e-5f);
         Assert.Equal(6, copies.Count);
-        Assert.Equal(2, At(1.16f, 2));
+        Assert.Equal(1, At(1.16f, 2));
+        Assert.Equal(1, At(1.32f, 2));
         Assert.Equal(1, At(0.84f, 2));
-        Assert.Equal(3, At(1, 2.16f));
+        Assert.Equal(1, At(1, 2.48f));
     }
 }
