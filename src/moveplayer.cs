@@ -260,11 +260,11 @@ public class moveplayer : MonoBehaviour
             rb.AddForce(CamVel / 4.2f + (-clampedDelta * sensitivity - rb.velocity / 5), ForceMode.VelocityChange);
 
 
-            if((delta.z > delta.y))
+            if (delta.z > delta.y)
             {
                 down(); 
             }
-            else if((delta.y > delta.z))
+            else if (delta.y > delta.z)
             {
                 up();
             }
